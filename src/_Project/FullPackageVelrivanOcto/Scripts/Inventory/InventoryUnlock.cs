@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class InventoryUnlock : MonoBehaviour
+{
+    public virtual void SkinUnlocked(SkinParameter.Skin skin)
+    {
+        InventoryManager.instance.SkinUnlocked(skin);
+    }
+}
