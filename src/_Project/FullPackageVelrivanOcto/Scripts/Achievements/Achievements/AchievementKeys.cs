@@ -1,0 +1,10 @@
+public enum AchievementKeys
+{
+	Example,
+	Kill,
+	GameScore,
+	PacificScore,
+	SecondsOutsideZone,
+	Kingslayer,
+	Revive
+}
