@@ -68,7 +68,7 @@ public static class Scene
 		var follow = cam.gameObject.AddComponent<FollowTarget>();
 		follow.references.offset = new Vector3(0, 0, -50);
 		cam.transform.position = follow.references.offset;
-		cam.gameObject.AddComponent<PostProcessingBehaviour>();
+		cam.gameObject.AddComponent<PostProcessingBehaviour>().profile = Asset<PostProcessingProfile>("CameraProfile");
 
 		var homeCamera = Add<Camera>("HomeCamera", r).gameObject;
 		var gameCamera = Add<Camera>("GameCamera", r).gameObject;
