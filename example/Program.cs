@@ -71,6 +71,10 @@ public static class Program
 		{
 			Console.WriteLine("bad arguments: " + line);
 		}
+		catch (TargetInvocationException e)
+		{
+			Console.WriteLine("Error: " + e.InnerException);
+		}
 	}
 
 	static float Number(string word)

@@ -38,7 +38,7 @@ public static class Start
 		Console.SetOut(output);
 		try { action(); }
 		finally { Console.SetOut(console); }
-		Assert.DoesNotContain("Error", output.ToString());
+		Assert.DoesNotContain("Exception", output.ToString());
 		return output.ToString();
 	}
 }

@@ -123,7 +123,7 @@ namespace UnityEngine
                 chain.Insert(0, t);
             foreach (var t in chain)
                 foreach (var f in t.GetFields(flags))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
                         && IsSerializableType(f.FieldType))
                         fields.Add(f);
             return FieldCache[type] = fields.ToArray();

@@ -1,0 +1,204 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 1 to 9: name, play and capture, bots, kills, revive, game over, victory, crown
+public class GameTests
+{
+	// Out of the zone, round and back in: captures land
+	static readonly string[] Loop = { "stick 0 1", "wait 1.6", "stick 1 0", "wait 0.5", "stick 0 -1", "wait 0.6", "stick -1 0", "wait 0.8" };
+	// Out, round and across its own trail
+	static readonly string[] SelfCross = { "stick 0 1", "wait 2", "stick 1 0", "wait 0.5", "stick 0 -1", "wait 0.3", "stick -1 0", "wait 2" };
+
+	static Player Human => ZoneManager.instance.GetPlayerByID(1);
+
+	static string PlayAlone()
+	{
+		string data = Start.Game();
+		Start.Type("wait 1", "call DebugManager.CALLBACK_TOGGLE_ToggleDisableEnemies true", "wait 0.1", "call GameManager.Play");
+		return data;
+	}
+
+	static List<Vector2> Circle(Vector2 center, float radius)
+	{
+		return Enumerable.Range(0, 40).Select(i => center + radius * new Vector2(Mathf.Cos(i * 0.157f), Mathf.Sin(i * 0.157f))).ToList();
+	}
+
+	[Fact]
+	public void PlayerNameIsSavedAndFallsBackToThePhrase()
+	{
+		string data = Start.Game();
+		Start.Type("call UIManager.SetPlayerName Bob");
+		Start.Game(data: data);
+		Assert.Contains("NameField: Bob", Start.Type("show"));
+
+		Start.Type("call UIManager.EndEditPlayerName \"\"");
+		Assert.Equal("Player", NameManager.Instance.GetPlayerName());
+
+		Start.Game(language: "Chinese");
+		Start.Type("wait 0.5");
+		var chinese = NameManager.LIST_NAME_CHINESE.Split(',');
+		Assert.All(ZoneManager.instance.Players, p => Assert.Contains(p.PlayerName, chinese));
+		Assert.Equal("玩家", NameManager.Instance.GetPlayerName());
+	}
+
+	[Fact]
+	public void CaptureGrowsTheZoneScoreRankingAndCamera()
+	{
+		PlayAlone();
+		string screen = Start.Type(Loop.Concat(new[] { "wait 0.6", "show" }).ToArray());
+
+		Assert.True(Human.ZonePercent > 1.2f);
+		Assert.Contains("GameScore: " + Human.ZonePercent.ToString("F2") + "%", screen);
+		Assert.Contains("Rank1Text: 1- " + Human.ZonePercent.ToString("F2") + "% Player", screen);
+		Assert.True(Camera.main.orthographicSize > GameManager.instance.CameraMinSize);
+		Assert.True(Human.PlayerZone.IsPointInside(new Vector3(Human.PlayerZone.Offset.x, Human.PlayerZone.Offset.y + 5, 0)));
+	}
+
+	[Fact]
+	public void BotsCaptureLandAndDeadBotsAreReplaced()
+	{
+		Start.Game();
+		Start.Type("wait 10");
+
+		Assert.Contains(ZoneManager.instance.Players, p => p.ZonePercent > 1.5f);
+		Assert.Contains(ZoneManager.instance.Players, p => p.OwnerID > GameManager.instance.NbPlayers);
+		Assert.Equal(GameManager.instance.NbPlayers - 1, ZoneManager.instance.GetNbPlayers());
+	}
+
+	[Fact]
+	public void CrossingTheKingsTrailKillsItAndCountsForTheKiller()
+	{
+		Start.Game();
+		Start.Type("call GameManager.Play", "wait 3");
+		var king = ZoneManager.instance.Players.First(p => p.IsKing);
+		while (king.LineRenderer.positionCount < 8)
+		{
+			Start.Type("wait 0.05");
+			king = ZoneManager.instance.Players.First(p => p.IsKing);
+		}
+		var trail = Host.AllObjects().Select(o => o.GetComponent<TrailCollider>())
+			.First(t => t != null && t.OwnerID == king.OwnerID && t.gameObject.activeInHierarchy);
+		Human.transform.position = trail.transform.position;
+		string screen = Start.Type("wait 1", "show");
+
+		Assert.True(king == null);
+		Assert.True(Human.KillCount > 0);
+		Assert.Contains("Kills: x" + Human.KillCount, screen);
+		Assert.True(InventoryManager.instance.HasSkin("KING"));
+	}
+
+	[Fact]
+	public void EnclosedZonesAndBotsOfThePlayersColourDie()
+	{
+		Start.Game();
+		Start.Type("call GameManager.Play", "wait 1.5");
+		var bots = ZoneManager.instance.Players.Where(p => p.IsIA).ToList();
+		Zone home = Human.PlayerZone;
+
+		bots[0].PlayerZone.GenerateZoneMesh(Circle(home.Offset, 1).ToArray());
+		ZoneManager.instance.CheckEncompass(home);
+		Start.Type("call DebugManager.CALLBACK_EVENT_OnPlayerColorChanged " + bots[1].PlayerZone.IndexColor, "wait 0.5");
+
+		Assert.True(bots[0] == null);
+		Assert.True(bots[1] == null);
+		Assert.True(bots[2] != null);
+	}
+
+	[Fact]
+	public void CaptureOverAnotherZoneCutsIt()
+	{
+		PlayAlone();
+		Start.Type("wait 1.5");
+		var bot = ZoneManager.instance.SpawnPlayer(true);
+		Start.Type("wait 0.1");
+		Zone home = Human.PlayerZone;
+		bot.PlayerZone.GenerateZoneMesh(Circle(home.Offset + new Vector2(4, 0), 3).ToArray());
+		float before = bot.PlayerZone.GetMeshArea();
+
+		bot.PlayerZone.CutZone(home);
+
+		Assert.True(bot.PlayerZone.GetMeshArea() < before);
+		Assert.DoesNotContain(bot.PlayerZone.GetPoints(), point => home.IsPointInside(point) && Vector2.Distance(point, home.Offset) < 3.5f);
+	}
+
+	[Fact]
+	public void SelfCrossKillsAndTheReviveOfferComesOnceAGame()
+	{
+		PlayAlone();
+		Assert.Contains("panels: Game, ReviveOffer", Start.Type(SelfCross.Concat(new[] { "show" }).ToArray()));
+
+		Start.Type("call GameManager.ShowRewardedVideo");
+		Assert.True(Human.gameObject.activeSelf);
+		Assert.True(Human.PlayerZone.IsPointInside(Human.transform.position));
+		Assert.Contains("panels: Game", Start.Type("wait 1", "show"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Revive"));
+
+		string screen = Start.Type(SelfCross.Concat(new[] { "wait 1", "show" }).ToArray());
+		Assert.Contains("panels: GameOver", screen);
+		Assert.Null(Human);
+	}
+
+	[Fact]
+	public void ReviveOfferEndsTheGameWhenRefusedOrRunningOut()
+	{
+		PlayAlone();
+		Start.Type(SelfCross);
+		Assert.Contains("panels: GameOver", Start.Type("call GameManager.DismissRewardedVideo", "wait 1", "show"));
+
+		PlayAlone();
+		Start.Type(SelfCross);
+		Assert.Contains("ReviveTimer: 3", Start.Type("wait 2.3", "show"));
+		Assert.Contains("panels: GameOver", Start.Type("wait 4", "show"));
+	}
+
+	[Fact]
+	public void GameOverShowsTheScoreSavesTheBestAndGoesHome()
+	{
+		string data = PlayAlone();
+		Start.Type(Loop);
+		float score = Human.ZonePercent;
+		Start.Type(SelfCross);
+		string screen = Start.Type("call GameManager.DismissRewardedVideo", "wait 1", "show");
+
+		Assert.Contains("Score: " + score.ToString("F2") + "%", screen);
+		Assert.Contains("GameOverBest: " + score.ToString("F2") + "%", screen);
+		Assert.Contains("GameOverKills: x0", screen);
+		string output = Start.Type("wait 5", "show");
+		Assert.Contains("ShowInterstitial", output);
+		Assert.Contains("panels: Home", output);
+
+		Start.Game(data: data);
+		Assert.Contains("BestScore: " + score.ToString("F2") + "%", Start.Type("show"));
+	}
+
+	[Fact]
+	public void FullZoneIsAVictory()
+	{
+		Start.Game();
+		Start.Type("wait 1", "call DebugManager.CALLBACK_TOGGLE_ToggleDisableEnemies true", "wait 0.1");
+		Playground.Instance.Radius = 3.9f;
+		Start.Type("call GameManager.Play", "wait 0.5");
+
+		Assert.True(UIManager.Instance.references.VictoryFX.activeSelf);
+		string screen = Start.Type("wait 2", "show");
+		Assert.Contains("panels: GameOver", screen);
+		Assert.Contains("Score: " + Human.ZonePercent.ToString("F2") + "%", screen);
+	}
+
+	[Fact]
+	public void CrownGoesToTheLeaderUnlessTheTestModeSaysOtherwise()
+	{
+		Start.Game();
+		Start.Type("wait 6");
+		var leader = ZoneManager.instance.GetSortedPlayerList()[0];
+		Assert.True(leader.IsKing && leader.Crown.activeSelf);
+		Assert.Single(ZoneManager.instance.Players, p => p.IsKing);
+
+		Start.Type("call GameManager.Play", "wait 1.2", "call DebugManager.CALLBACK_TOGGLE_ToggleForceCrownOnPlayer true", "wait 0.1");
+		Assert.True(Human.IsKing);
+		Start.Type("call DebugManager.CALLBACK_TOGGLE_ToggleDisableCrown true", "wait 0.1");
+		Assert.DoesNotContain(ZoneManager.instance.Players, p => p.IsKing || (p.Crown != null && p.Crown.activeSelf));
+	}
+}
