@@ -143,6 +143,7 @@ public static class Program
 			Console.WriteLine("unknown method: " + target);
 			return;
 		}
+		Host.StartPending();
 		var chosen = candidates[index];
 		var parameters = chosen.m.GetParameters();
 		var values = new object[args.Length];

@@ -101,7 +101,7 @@ namespace UnityEngine
 
         private static bool Runs(MonoBehaviour mb) => !mb._destroyed && mb._onEnabled;
 
-        private static void StartNewBehaviours()
+        internal static void StartNewBehaviours()
         {
             for (int pass = 0; pass < 100; pass++)
             {

@@ -21,6 +21,10 @@ namespace UnityEngine
         /// LateUpdate, end-of-frame coroutines, then pending destruction and a pending scene load.</summary>
         public static void Frame(float deltaTime) => Engine.Frame(deltaTime);
 
+        /// <summary>Start for scripts that have not started yet. In Unity a tap reaches the scene from the
+        /// EventSystem's Update, after Start has run for every script of the frame; the host calls this first.</summary>
+        public static void StartPending() => Engine.StartNewBehaviours();
+
         /// <summary>Frames of 1/fps seconds until the given time has passed.</summary>
         public static void Run(float seconds, float fps = 60f)
         {

@@ -55,11 +55,12 @@ namespace UnityEngine
             Engine.PendingDestroy.Add(obj);
         }
 
-        /// <summary>Keeps the object (a root object and its children) alive when a scene is loaded.</summary>
+        /// <summary>Keeps the object (a root object and its children) alive when a scene is loaded; as in Unity,
+        /// an object that is not a root is not kept.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject._dontDestroyOnLoad = true;
+            if (go != null) { if (go.transform.parent == null) go._dontDestroyOnLoad = true; }
             else if (target != null) target._dontDestroyOnLoad = true;
         }
     }

@@ -88,7 +88,7 @@ namespace UnityEngine
         {
             deg %= 360f;
             if (deg < 0f) deg += 360f;
-            return deg >= 359.9999f ? 0f : deg;
+            return deg >= 359.9999f || deg == 0f ? 0f : deg; // no -0, as Unity gives 0
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
