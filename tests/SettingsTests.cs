@@ -12,11 +12,10 @@ public class SettingsTests
 	public void SettingsToggleVibrationFollowGdprAndRestoreAsksTheStore()
 	{
 		Start.Game();
-		string screen = Start.Type("call SettingsBar.ShowSettings", "show", "call SettingsBar.ToggleVibration",
-			"call PurchaseManager.RestoreIap", "show");
+		Assert.Contains("Vibration: ON", Start.Type("call SettingsBar.ShowSettings", "show"));
+		string screen = Start.Type("call SettingsBar.ToggleVibration", "call PurchaseManager.RestoreIap", "show");
 
-		Assert.Contains("Vibration: ON", screen);
-		Assert.EndsWith("Vibration: OFF", Lines(screen).Last(l => l.StartsWith("Vibration")));
+		Assert.Contains("Vibration: OFF", screen);
 		Assert.Contains("[VoodooSauce] RestorePurchases", screen);
 		Assert.False(GameManager.instance.Vibrations);
 		var settings = UIManager.Instance.references.SettingsBar.references;
@@ -186,10 +185,5 @@ public class SettingsTests
 	{
 		Start.Game();
 		Start.Type("call UIManager.SetPlayerName " + CheatCode);
-	}
-
-	static string[] Lines(string screen)
-	{
-		return screen.Split('\n').Select(l => l.Trim()).ToArray();
 	}
 }
