@@ -328,7 +328,9 @@ public static class Scene
 		d.imageColorPlaygroundShadow = Img("imageColorPlaygroundShadow", p);
 		d.playerColorDropdown = Add<Dropdown>("playerColorDropdown", p);
 		d.playerColorDropdown.gameObject.AddComponent<Image>();
+		d.playerColorDropdown.captionText = Label("playerColorLabel", d.playerColorDropdown.transform);
 		d.abTestDropDown = Add<Dropdown>("abTestDropDown", p);
+		d.abTestDropDown.captionText = Label("abTestLabel", d.abTestDropDown.transform);
 		d.textCamOffsetX = Field("textCamOffsetX", p);
 		d.textCamOffsetY = Field("textCamOffsetY", p);
 		d.textCamOffsetZ = Field("textCamOffsetZ", p);

@@ -75,6 +75,7 @@ public class SettingsTests
 		Assert.Contains("panels: Home, TestMode", screen);
 		Assert.Contains("textColorPlayground: F5F5F5", screen);
 		Assert.Contains("textCamSizeMin: 20", screen);
+		Assert.Contains("abTestLabel: None", screen);
 		var d = DebugManager.Instance.references;
 		Assert.Equal(new[] { "None", "Maps", "Pokedex", "NewZoom" }, d.abTestDropDown.options.Take(4).Select(o => o.text));
 		Assert.Equal(12, d.abTestDropDown.options.Count);
@@ -102,7 +103,8 @@ public class SettingsTests
 	public void PickingAnAbGroupSwitchesTheFeatures()
 	{
 		TestMode();
-		Start.Type("call DebugManager.CALLBACK_EVENT_OnABTestGroupChanged 3");
+		string screen = Start.Type("call abTestDropDown.set_value 3", "call DebugManager.CALLBACK_EVENT_OnABTestGroupChanged 3", "show");
+		Assert.Contains("abTestLabel: NewZoom", screen);
 		Assert.Equal("NewZoom", VoodooSauce.GetPlayerCohort());
 		Assert.True(GameManager.instance.EnableNewZoom);
 		Start.Type("call GameManager.Play");

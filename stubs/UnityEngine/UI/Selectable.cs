@@ -70,12 +70,14 @@ namespace UnityEngine.UI
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private int m_Value;
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
+        [SerializeField] private Text m_CaptionText;
 
         public List<OptionData> options { get { return m_Options; } set { m_Options = value; } }
+        public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
         // As in Unity: ignored when unchanged or when there are no options, otherwise clamped to
-        // the options and sent to onValueChanged.
+        // the options, shown in the caption and sent to onValueChanged.
         public int value
         {
             get { return m_Value; }
@@ -83,6 +85,7 @@ namespace UnityEngine.UI
             {
                 if (value == m_Value || m_Options.Count == 0) return;
                 m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
+                RefreshShownValue();
                 onValueChanged.Invoke(m_Value);
             }
         }
@@ -90,6 +93,14 @@ namespace UnityEngine.UI
         public void AddOptions(List<OptionData> options)
         {
             m_Options.AddRange(options);
+            RefreshShownValue();
+        }
+
+        // The caption shows the selected option's text (empty without options).
+        public void RefreshShownValue()
+        {
+            if (m_CaptionText != null)
+                m_CaptionText.text = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text ?? "" : "";
         }
     }
 }
