@@ -47,6 +47,7 @@ public class GameTests
 	public void CaptureGrowsTheZoneScoreRankingAndCamera()
 	{
 		PlayAlone();
+		Assert.Contains("GameScore: 1.00%", Start.Type("wait 0.1", "show"));
 		string screen = Start.Type(Loop.Concat(new[] { "wait 0.6", "show" }).ToArray());
 
 		Assert.True(Human.ZonePercent > 1.2f);
