@@ -426,7 +426,7 @@ public static class Scene
 		slot.Icon = Img("LevelIcon", slot.transform);
 		slot.Number = Label("LevelNumber", slot.transform);
 		slot.BestScore = Label("LevelBest", slot.transform);
-		slot.Lock = UI("LevelLock", slot.transform);
+		slot.Lock = Label("LevelLock", slot.transform, "LOCKED").gameObject;
 		return slot;
 	}
 

@@ -21,9 +21,11 @@ namespace UnityEngine
         /// LateUpdate, end-of-frame coroutines, then pending destruction and a pending scene load.</summary>
         public static void Frame(float deltaTime) => Engine.Frame(deltaTime);
 
-        /// <summary>Frames of 1/fps seconds until the given time has passed.</summary>
-        public static void Run(float seconds, float fps = 60f)
+        /// <summary>Frames of 1/fps seconds until the given time has passed; by default at the game's
+        /// Application.targetFrameRate, as a device runs it (60 when the game sets none).</summary>
+        public static void Run(float seconds, float fps = 0f)
         {
+            if (fps <= 0) fps = Application.targetFrameRate > 0 ? Application.targetFrameRate : 60f;
             float step = 1f / fps;
             int frames = Math.Max(1, (int)Math.Round(seconds * fps));
             for (int i = 0; i < frames; i++) Frame(step);
