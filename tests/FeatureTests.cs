@@ -10,8 +10,7 @@ using Xunit;
 public class FeatureTests
 {
 	// From a fresh start with the default seed: out of the zone and back, capturing land
-	static readonly string[] Capture = { "call GameManager.Play", "stick 0 1", "wait 1.6", "stick 1 0", "wait 0.5",
-		"stick 0 -1", "wait 0.6", "stick -1 0", "wait 0.8" };
+	static readonly string[] Capture = new[] { "call GameManager.Play" }.Concat(Start.CaptureLoop).ToArray();
 	// Then out again and across its own trail: dead; the revive refused; the game over; home
 	static readonly string[] SelfKill = { "stick 0 -1", "wait 0.9", "stick 1 0", "wait 0.3", "stick 0 1", "wait 0.3",
 		"stick -1 0", "wait 2.5", "call GameManager.DismissRewardedVideo", "wait 1", "call UIManager.ReturnHome", "wait 1" };

@@ -6,8 +6,6 @@ using Xunit;
 // Jobs 1 to 9: name, play and capture, bots, kills, revive, game over, victory, crown
 public class GameTests
 {
-	// Out of the zone, round and back in: captures land
-	static readonly string[] Loop = { "stick 0 1", "wait 1.6", "stick 1 0", "wait 0.5", "stick 0 -1", "wait 0.6", "stick -1 0", "wait 0.8" };
 	// Out, round and across its own trail
 	static readonly string[] SelfCross = { "stick 0 1", "wait 2", "stick 1 0", "wait 0.5", "stick 0 -1", "wait 0.3", "stick -1 0", "wait 2" };
 
@@ -48,7 +46,7 @@ public class GameTests
 	{
 		PlayAlone();
 		Assert.Contains("GameScore: 1.00%", Start.Type("wait 0.1", "show"));
-		string screen = Start.Type(Loop.Concat(new[] { "wait 0.6", "show" }).ToArray());
+		string screen = Start.Type(Start.CaptureLoop.Concat(new[] { "wait 0.6", "show" }).ToArray());
 
 		Assert.True(Human.ZonePercent > 1.2f);
 		Assert.Contains("GameScore: " + Human.ZonePercent.ToString("F2") + "%", screen);
@@ -158,7 +156,7 @@ public class GameTests
 	public void GameOverShowsTheScoreSavesTheBestAndGoesHome()
 	{
 		string data = PlayAlone();
-		Start.Type(Loop);
+		Start.Type(Start.CaptureLoop);
 		float score = Human.ZonePercent;
 		Start.Type(SelfCross);
 		string screen = Start.Type("call GameManager.DismissRewardedVideo", "wait 1", "show");

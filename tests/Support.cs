@@ -9,6 +9,9 @@ using Xunit;
 // Starts the game as the start (example/) does and feeds it typed lines, capturing what it prints.
 public static class Start
 {
+	// Steering after GameManager.Play, from a fresh start with the default seed: out of the zone, round and back in
+	public static readonly string[] CaptureLoop = { "stick 0 1", "wait 1.6", "stick 1 0", "wait 0.5", "stick 0 -1", "wait 0.6", "stick -1 0", "wait 0.8" };
+
 	public static string Game(string cohort = null, string data = null, string language = null, int seed = 1)
 	{
 		Host.Reset();

@@ -28,7 +28,7 @@ public class IA : MonoBehaviour
 	// A short loop out of the zone, that comes back into it
 	public void ChooseDestinations()
 	{
-		Zone zone = _player.PlayerZone != null ? _player.PlayerZone : _player.Zone.GetComponent<Zone>();
+		Zone zone = _player.Zone.GetComponent<Zone>();
 		Vector3 home = new Vector3(zone.Offset.x, zone.Offset.y, 0);
 		Vector3 start = transform.position;
 		Vector3 outward = start - home;
