@@ -91,16 +91,20 @@ public class GameTests
 	[Fact]
 	public void EnclosedZonesAndBotsOfThePlayersColourDie()
 	{
+		PlayAlone();
+		Start.Type("wait 0.1");
+		var enclosed = ZoneManager.instance.SpawnPlayer(true);
+		Start.Type(Start.CaptureLoop.SkipLast(1).ToArray());
+		// Touched on the way home and covered whole by the capture, whose cut leaves it no points
+		enclosed.PlayerZone.GenerateZoneMesh(Circle(Human.PlayerZone.Offset + new Vector2(4, 1.75f), 0.4f).ToArray());
+		Start.Type(Start.CaptureLoop.Last());
+		Assert.True(enclosed == null);
+
 		Start.Game();
 		Start.Type("call GameManager.Play", "wait 1.5");
 		var bots = ZoneManager.instance.Players.Where(p => p.IsIA).ToList();
-		Zone home = Human.PlayerZone;
-
-		bots[0].PlayerZone.GenerateZoneMesh(Circle(home.Offset, 1).ToArray());
-		ZoneManager.instance.CheckEncompass(home);
 		Start.Type("call DebugManager.CALLBACK_EVENT_OnPlayerColorChanged " + bots[1].PlayerZone.IndexColor, "wait 0.5");
 
-		Assert.True(bots[0] == null);
 		Assert.True(bots[1] == null);
 		Assert.True(bots[2] != null);
 	}
@@ -127,6 +131,12 @@ public class GameTests
 	{
 		PlayAlone();
 		Assert.Contains("panels: Game, ReviveOffer", Start.Type(SelfCross.Concat(new[] { "show" }).ToArray()));
+		// A bot's capture encloses the dead human's zone while the offer waits: the offer still decides
+		var bot = ZoneManager.instance.SpawnPlayer(true);
+		Start.Type("wait 0.1");
+		bot.PlayerZone.GenerateZoneMesh(Circle(Human.PlayerZone.Offset, 6).ToArray());
+		ZoneManager.instance.CheckEncompass(bot.PlayerZone);
+		Assert.Contains("panels: Game, ReviveOffer", Start.Type("show"));
 
 		Start.Type("call GameManager.ShowRewardedVideo");
 		Assert.True(Human.gameObject.activeSelf);

@@ -120,11 +120,15 @@ public class ZoneManager : MonoBehaviour
 	{
 		foreach (Zone other in _zones.ToArray())
 		{
-			if (other == zone || other.IsDestroyed || other.GetPoints() == null || other.GetPoints().Count == 0)
+			// A zone that a cut left with no points is wholly covered
+			if (other == zone || other.IsDestroyed || other.GetPoints() == null)
 				continue;
 			if (other.GetPoints().TrueForAll(point => zone.IsPointInside(point)))
 			{
 				Player owner = GetPlayerByID(other.OwnerID);
+				// A dead human waiting on the revive offer is left to its answer
+				if (owner != null && !owner.gameObject.activeSelf)
+					continue;
 				if (owner != null)
 					owner.Die(true);
 				else
