@@ -183,6 +183,21 @@ public class GameTests
 	}
 
 	[Fact]
+	public void GoingHomeInTheFrameOfABotsSpawnKeepsTheHumansColourItsOwn()
+	{
+		PlayAlone();
+		Start.Type(SelfCross);
+		Start.Type("call GameManager.DismissRewardedVideo", "wait 1");
+		// The return home and a colour pick land in the frame a bot is spawned with that colour
+		var bot = ZoneManager.instance.SpawnPlayer(true);
+		UIManager.Instance.Home();
+		ColorManager.Instance.SetPlayerSpecificColor(bot.Zone.GetComponent<Zone>().IndexColor);
+
+		Assert.Contains("panels: Home", Start.Type("wait 0.1", "show"));
+		Assert.True(bot == null);
+	}
+
+	[Fact]
 	public void FullZoneIsAVictory()
 	{
 		Start.Game();

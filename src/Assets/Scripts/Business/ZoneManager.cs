@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class ZoneManager : MonoBehaviour
@@ -8,9 +9,12 @@ public class ZoneManager : MonoBehaviour
 	public Zone ZonePrefab;
 	public Player PlayerPrefab;
 
-	[HideInInspector]
-	public List<Player> Players = new List<Player>();
+	// The players whose Start has given them their zone
+	public List<Player> Players { get { AddStartedPlayers(); return _players; } }
 
+	private List<Player> _players = new List<Player>();
+	// Spawned players not started yet, with the human's colour at their spawn
+	private Dictionary<Player, int> _spawning = new Dictionary<Player, int>();
 	private List<Zone> _zones = new List<Zone>();
 	private int _nextBotID = 2;
 
@@ -69,13 +73,27 @@ public class ZoneManager : MonoBehaviour
 		zone.ShadowColor = ColorManager.Instance.GetShadowColorForIndex(colorIndex);
 		zone.ScoreColor = ColorManager.Instance.GetScoreColorForIndex(colorIndex);
 
-		Players.Add(player);
+		_spawning.Add(player, ColorManager.Instance.PlayerColorIndex);
 		return player;
+	}
+
+	private void AddStartedPlayers()
+	{
+		foreach (Player p in new List<Player>(_spawning.Keys))
+		{
+			if ((p != null && p.PlayerZone == null) || !_spawning.Remove(p, out int playerColorAtSpawn) || p == null)
+				continue;
+			_players.Add(p);
+			// The human took this bot's colour while it was spawning: the colour's rule kills it
+			int playerColor = ColorManager.Instance.PlayerColorIndex;
+			if (p.IsIA && p.PlayerZone.IndexColor == playerColor && playerColorAtSpawn != playerColor)
+				ColorManager.Instance.SetPlayerSpecificColor(playerColor);
+		}
 	}
 
 	private bool IsFreeSpawn(Vector2 position, float zoneRadius)
 	{
-		foreach (Player p in Players)
+		foreach (Player p in _spawning.Keys.Concat(Players))
 		{
 			if (p == null || p.Zone == null)
 				continue;
@@ -93,6 +111,7 @@ public class ZoneManager : MonoBehaviour
 
 	public void DeregisterPlayer(Player player, bool updateRanking)
 	{
+		_spawning.Remove(player);
 		Players.Remove(player);
 		if (updateRanking && UIManager.Instance != null)
 			UIManager.Instance.UpdateRanking();
@@ -105,7 +124,7 @@ public class ZoneManager : MonoBehaviour
 
 	public int GetNbPlayers()
 	{
-		return Players.FindAll(p => p.IsIA).Count;
+		return Players.FindAll(p => p.IsIA).Count + _spawning.Keys.Count(p => p != null && p.IsIA);
 	}
 
 	public List<Player> GetSortedPlayerList()
