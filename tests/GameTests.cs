@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -16,6 +17,11 @@ public class GameTests
 		string data = Start.Game();
 		Start.Type("wait 1", "call DebugManager.CALLBACK_TOGGLE_ToggleDisableEnemies true", "wait 0.1", "call GameManager.Play");
 		return data;
+	}
+
+	static string Stick(double degrees)
+	{
+		return FormattableString.Invariant($"stick {System.Math.Cos(degrees * System.Math.PI / 180)} {System.Math.Sin(degrees * System.Math.PI / 180)}");
 	}
 
 	static List<Vector2> Circle(Vector2 center, float radius)
@@ -201,12 +207,18 @@ public class GameTests
 	public void FullZoneIsAVictory()
 	{
 		Start.Game();
-		Start.Type("wait 1", "call DebugManager.CALLBACK_TOGGLE_ToggleDisableEnemies true", "wait 0.1");
-		Playground.Instance.Radius = 3.9f;
-		Start.Type("call GameManager.Play", "wait 0.5");
+		Start.Type("call DebugManager.CALLBACK_TOGGLE_ToggleDisableEnemies true", "wait 0.1", "call GameManager.Play");
+		// Out to the rim, once round it clockwise, back in, then out again across the notch left between the lap's legs
+		var lines = new List<string> { Stick(231.3), "wait 4.2" };
+		for (int step = 0; step <= 24; step++)
+			lines.AddRange(new[] { Stick(163.6 - 15 * step), step < 24 ? "wait 1.098" : "wait 0.6" });
+		lines.AddRange(new[] { Stick(54), "wait 4", Stick(205.5), "wait 3.6" });
+		for (int step = 0; step <= 4; step++)
+			lines.AddRange(new[] { Stick(270 + 10 * step), "wait 0.78" });
+		Start.Type(lines.Concat(new[] { Stick(60), "wait 1.5" }).ToArray());
 
 		Assert.True(UIManager.Instance.references.VictoryFX.activeSelf);
-		string screen = Start.Type("wait 2", "show");
+		string screen = Start.Type("wait 3", "show");
 		Assert.Contains("panels: GameOver", screen);
 		Assert.Contains("Score: " + Human.ZonePercent.ToString("F2") + "%", screen);
 	}

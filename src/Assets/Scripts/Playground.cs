@@ -5,6 +5,7 @@ public class Playground : MonoBehaviour
 	public static Playground Instance;
 
 	public float Radius = 40;
+	public int GroundSides = 64;
 	public Color Color;
 	public Color ShadowColor;
 	public Renderer[] Renderers;
@@ -39,9 +40,10 @@ public class Playground : MonoBehaviour
 			r.material.color = ShadowColor;
 	}
 
+	// Of the ground as drawn, a polygon of GroundSides sides inside the radius, as a zone covering it measures
 	public float GetPercent(float area)
 	{
-		return area / (Mathf.PI * Radius * Radius) * 100f;
+		return area / (0.5f * GroundSides * Radius * Radius * Mathf.Sin(2f * Mathf.PI / GroundSides)) * 100f;
 	}
 
 	// Sizes the playground for the current level (maps mode only)
