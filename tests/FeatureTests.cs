@@ -128,12 +128,12 @@ public class FeatureTests
 		Start.Game(cohort: "LevelKill");
 		Start.Type("call GameManager.Play", "wait 1.5");
 		Human.KillCount++;
-		Start.Type("wait 0.5");
+		Assert.Contains("FeedbackText: Kill!", Start.Type("wait 0.5", "show"));
 		Assert.Equal(1, Human.Level);
 		Assert.Equal(0.5f, HumanBar().LevelBar.fillAmount, 2);
 
 		Human.KillCount++;
-		Start.Type("wait 1");
+		Assert.Contains("FeedbackText: Size Up!", Start.Type("wait 1", "show"));
 		Assert.Equal(2, Human.Level);
 		Assert.Equal(1.2f, Human.transform.localScale.x, 2);
 		Assert.Equal(0f, HumanBar().LevelBar.fillAmount, 2);

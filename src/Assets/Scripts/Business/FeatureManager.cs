@@ -31,7 +31,7 @@ public class FeatureManager : MonoBehaviour
 		gm.EnableMediumSpeed = cohort == "MediumSpeed";
 		gm.EnableLowFPS = cohort == "LowFPS";
 		gm.EnableSlowTailBurn = cohort == "SlowTailBurn";
-		gm.EnableFeedbacks = cohort == "Feedbacks";
+		gm.EnableFeedbacks = cohort == "Feedbacks" || cohort == "LevelKill" || cohort == "LevelZone";
 		gm.EnableLevelKill = cohort == "LevelKill";
 		gm.EnableLevelZone = cohort == "LevelZone";
 		gm.EnableCoins = cohort == "Coins";
