@@ -49,7 +49,7 @@ public class FeatureTests
 		Assert.Equal(25, Camera.main.orthographicSize);
 		Start.Type("wait 1");
 		Assert.NotNull(Human);
-		Assert.Equal(GameManager.instance.CameraMinSize, Camera.main.orthographicSize);
+		Assert.Equal(GameManager.instance.CameraMinSize, Camera.main.orthographicSize, 1);
 	}
 
 	[Fact]

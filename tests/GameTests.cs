@@ -73,6 +73,24 @@ public class GameTests
 	}
 
 	[Fact]
+	public void BotsKeepLeavingTheirZonesAndComingBack()
+	{
+		Start.Game();
+		// Each trip out of the zone and back captures land
+		var since = new Dictionary<Player, (float percent, float time)>();
+		for (float time = 0; time < 70; time += 0.5f)
+		{
+			Start.Type("wait 0.5");
+			foreach (var bot in ZoneManager.instance.Players.Where(p => p.IsIA))
+			{
+				if (!since.TryGetValue(bot, out var state) || state.percent != bot.ZonePercent)
+					since[bot] = (bot.ZonePercent, time);
+				Assert.True(time - since[bot].time < 12, bot.PlayerName + " captured nothing for 12 s");
+			}
+		}
+	}
+
+	[Fact]
 	public void CrossingTheKingsTrailKillsItAndCountsForTheKiller()
 	{
 		Start.Game();

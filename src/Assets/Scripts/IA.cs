@@ -5,7 +5,7 @@ public class IA : MonoBehaviour
 {
 	public float MinLoopSize = 4;
 	public float MaxLoopSize = 10;
-	public float ReachDistance = 1;
+	public float ReachDistance = 2;
 
 	private Player _player;
 	private List<Vector3> _destinations = new List<Vector3>();
@@ -18,10 +18,13 @@ public class IA : MonoBehaviour
 
 	public Vector3 GetCurrentDestination()
 	{
-		while (_destinations.Count > 1 && Vector2.Distance(_destinations[0], transform.position) < ReachDistance)
+		while (_destinations.Count > 0 && Vector2.Distance(_destinations[0], transform.position) < ReachDistance)
 		{
 			_destinations.RemoveAt(0);
 		}
+		// The loop ended without coming back into the zone (it could not leave it): another one
+		if (_destinations.Count == 0)
+			ChooseDestinations();
 		return _destinations[0];
 	}
 
