@@ -79,8 +79,11 @@ public class ZoneManager : MonoBehaviour
 
 	private void AddStartedPlayers()
 	{
+		if (_spawning.Count == 0)
+			return;
 		foreach (Player p in new List<Player>(_spawning.Keys))
 		{
+			// Skips one still waiting for its Start, or one a nested read took in (the colour's rule reads Players)
 			if ((p != null && p.PlayerZone == null) || !_spawning.Remove(p, out int playerColorAtSpawn) || p == null)
 				continue;
 			_players.Add(p);
