@@ -238,7 +238,7 @@ public class GameTests
 		Assert.True(UIManager.Instance.references.VictoryFX.activeSelf);
 		string screen = Start.Type("wait 3", "show");
 		Assert.Contains("panels: GameOver", screen);
-		Assert.Contains("Score: " + Human.ZonePercent.ToString("F2") + "%", screen);
+		Assert.Contains("Score: 100.00%", screen);
 	}
 
 	[Fact]

@@ -43,7 +43,7 @@ public class Playground : MonoBehaviour
 	// Of the ground as drawn, a polygon of GroundSides sides inside the radius, as a zone covering it measures
 	public float GetPercent(float area)
 	{
-		return area / (0.5f * GroundSides * Radius * Radius * Mathf.Sin(2f * Mathf.PI / GroundSides)) * 100f;
+		return Mathf.Min(100f, area / (0.5f * GroundSides * Radius * Radius * Mathf.Sin(2f * Mathf.PI / GroundSides)) * 100f);
 	}
 
 	// Sizes the playground for the current level (maps mode only)
