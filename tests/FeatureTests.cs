@@ -84,6 +84,13 @@ public class FeatureTests
 		Assert.Contains("panels: Home, Pokedex", screen);
 		Image picture = Assert.Single(Pictures());
 		Assert.Equal(Screen.width / 2, picture.sprite.texture.width);
+
+		// reopening and hiding free the pictures' sprites and textures
+		Sprite first = picture.sprite;
+		Start.Type("call UIManager.ShowPokedex", "wait 0.1");
+		Sprite second = Assert.Single(Pictures()).sprite;
+		Start.Type("call UIManager.HidePokedex", "wait 0.1");
+		Assert.True(first == null && first.texture == null && second == null && second.texture == null);
 	}
 
 	[Fact]
@@ -157,6 +164,11 @@ public class FeatureTests
 		screen = Start.Type("show");
 		Assert.Contains("FeedbackText: Kill!", screen);
 		Assert.Contains("FeedbackText: Double kill!", screen);
+		// one pushed up still goes
+		var pushed = UIManager.Instance.references.Game.GetComponentInChildren<VisualFeedback>();
+		pushed.MoveUp();
+		Start.Type("wait 0.5");
+		Assert.True(pushed == null);
 	}
 
 	[Fact]

@@ -148,6 +148,16 @@ public class GameTests
 
 		Assert.True(bot.PlayerZone.GetMeshArea() < before);
 		Assert.DoesNotContain(bot.PlayerZone.GetPoints(), point => home.IsPointInside(point) && Vector2.Distance(point, home.Offset) < 3.5f);
+
+		// A zone outlives its removed player; an empty short outline keeps the long one
+		var other = ZoneManager.instance.SpawnPlayer(true);
+		Start.Type("wait 0.1");
+		Zone zone = other.PlayerZone;
+		UnityEngine.Object.Destroy(other.gameObject);
+		Start.Type("wait 0.1");
+		zone.CutZone(home);
+		zone.GenerateZoneMesh(new Vector2[0], Circle(home.Offset + new Vector2(4, 0), 2).ToArray());
+		Assert.Equal(40, zone.GetPoints().Count);
 	}
 
 	[Fact]

@@ -56,7 +56,7 @@ public class SkinTests
 	{
 		Start.Game();
 		string screen = Show("call UIManager.ShowSkins", "wait 1", Drag("NINJA"), "wait 1");
-		Assert.Contains("AchievementDescription: Kill  3 players in one game", screen);
+		Assert.Contains("AchievementDescription: Kill 3 players in one game", screen);
 		Assert.Contains("CompletionValue: 0", screen);
 		var ninja = UIManager.Instance.references.CameraSkinContainer.GetComponentsInChildren<Skin>()
 			.Single(s => s.name == "Skin_NINJA(Clone)");
@@ -77,7 +77,7 @@ public class SkinTests
 		Assert.Equal(achievements.GetData(AchievementKeys.GameScore), achievements.GetData(AchievementKeys.PacificScore));
 		string screen = Show("call GameManager.ShowRewardedVideo", "wait 0.5");
 		Assert.Contains("UnlockNotification", screen);
-		Assert.Contains("NotificationDescription: Revive  1 time", screen);
+		Assert.Contains("NotificationDescription: Revive 1 time", screen);
 		Assert.Equal(1, achievements.GetData(AchievementKeys.Revive));
 		Assert.True(InventoryManager.instance.HasSkin("PHOENIX"));
 

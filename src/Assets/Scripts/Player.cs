@@ -690,7 +690,7 @@ public class Player : MonoBehaviour
             {
                 zoneList[i].CutZone(_zone);
                 Player p = ZoneManager.instance.GetPlayerByID(zoneList[i].OwnerID);
-                p.ForceCheckZone();
+                if (p != null) p.ForceCheckZone();
             }
         }
 

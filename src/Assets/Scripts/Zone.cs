@@ -246,19 +246,21 @@ public class Zone : MonoBehaviour
 
             _mesh.mesh = mshShort;
             ShadowMesh.mesh = mshShort;
+            Destroy(mshLong);
 
             newZone.AddRange(vertices2DShort);
             _case = _shortCase;
 
         } else {
             result = 2;
-            if (zonePointsShort.Count <= 0) return 2;
+            if (zonePointsLong.Count <= 0) return 2;
 
             zonePoints = new List<Vector2>();
             zonePoints = zonePointsLong;
 
             _mesh.mesh = mshLong;
             ShadowMesh.mesh = mshLong;
+            Destroy(mshShort);
 
             newZone.AddRange(vertices2DLong);
             _case = _longCase;
@@ -634,7 +636,7 @@ public class Zone : MonoBehaviour
 
         if (_playerExitPosition == Vector3.zero) {
             Player p = ZoneManager.instance.GetPlayerByID(OwnerID); 
-            exitPlayer = p.transform.position;
+            if (p != null) exitPlayer = p.transform.position;
         } else {
             exitPlayer = _playerExitPosition;
         }
@@ -771,6 +773,8 @@ public class Zone : MonoBehaviour
             List<List<Vector2>> allPointsList = new List<List<Vector2>> (); 
             List<int> addedIndexes = new List<int>(); 
             for (int i = 0; i < infos.Count; i++) {
+                if (addedIndexes.Contains (i))
+                    continue;
                 if (infos [i].StartIndex == infos [i].EndIndex) {
                     List<Vector2> newPoints = new List<Vector2> (); 
                     newPoints.AddRange (infos [i].Points);

@@ -49,10 +49,10 @@ public class LevelManager : MonoBehaviour
 
 	public void SetCurrentLevel(int level)
 	{
+		level = Mathf.Clamp(level, 0, references.Levels.Count - 1);
 		if (level == _currentLevel)
 			return;
 		
-		level = Mathf.Clamp(level, 0, references.Levels.Count - 1);
 		_currentLevel = level;
 		PlayerPrefs.SetInt(PLAYER_PREFS_CURRENT_LEVEL, _currentLevel);
 

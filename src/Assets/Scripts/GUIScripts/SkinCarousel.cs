@@ -133,6 +133,10 @@ public class SkinCarousel : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
     public void OnBeginDrag(PointerEventData eventData)
     {
         _lastPosition = eventData.position;
+        if (_tweenMove != null)
+        {
+            _tweenMove.Kill();
+        }
     }
 
     private GameObject GetClosestFromCenter()

@@ -39,7 +39,12 @@ public class VisualFeedback : MonoBehaviour
         _moveSequence.Kill();
 
         _moveSequence = DOTween.Sequence()
-            .Append(GetComponent<RectTransform>().DOAnchorPosY(_targetY, .15f));  
+            .Append(GetComponent<RectTransform>().DOAnchorPosY(_targetY, .15f))
+            .OnComplete(() =>
+            {
+                UIManager.Instance.RemoveFeedBack(this);
+                Destroy(gameObject);
+            });
     }
 
     public void Hide()

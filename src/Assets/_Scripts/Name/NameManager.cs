@@ -191,7 +191,7 @@ public class NameManager : MonoBehaviour
 		"Storm Master," + "Cowboy Booter," + "Popeye Wipeout," + 
 		"King Bass," + "Insane SweepKick," + "NecroBull," + 
 		"Gr8 Flick," + "Duke Electro," + "Daffy Neo," + 
-		"West Warrior," + "Doughboy, Esq," + "Nessie Pork," + 
+		"West Warrior," + "Doughboy Esq," + "Nessie Pork," + 
 		"East Army," + "Fast FLAK," + "New Magoo," + 
 		"Rusty Vortex," + "Slint FUBAR," + "Master Jetson," + 
 		"Sun Washer," + "Hoover Spark," + "King Panther," + 

@@ -515,6 +515,7 @@ public class UIManager : MonoBehaviour
 
 		for (int i = 0; i < references.PokedexContent.childCount; i++)
 		{
+			DestroyPicture(references.PokedexContent.GetChild(i));
 			Destroy(references.PokedexContent.GetChild(i).gameObject);
 		}
 		
@@ -552,12 +553,23 @@ public class UIManager : MonoBehaviour
         return null;
     }
 
+	// The picture's sprite and texture were made by LoadSprite
+	void DestroyPicture(Transform slot)
+	{
+		Sprite sprite = slot.GetChild(0).GetComponent<Image>().sprite;
+		if (sprite == null)
+			return;
+		Destroy(sprite.texture);
+		Destroy(sprite);
+	}
+
 	public void HidePokedex()
 	{
 		references.Pokedex.SetActive(false);
 
 		for (int i = 0; i < references.PokedexContent.childCount; i++)
 		{
+			DestroyPicture(references.PokedexContent.GetChild(i));
 			Destroy(references.PokedexContent.GetChild(i).gameObject);
 		}
 	}
@@ -902,18 +914,19 @@ public class UIManager : MonoBehaviour
 	
 		orthoCamera.Render();
 		RenderTexture.active = rt;
-        screenShot.ReadPixels(new Rect(0f, resHeight / 2 - resWidth / 2, resWidth, resHeight / 2 + resWidth / 2), 0, 0);
+        screenShot.ReadPixels(new Rect(0f, resHeight / 2 - resWidth / 2, resWidth, resWidth), 0, 0);
 
 		orthoCamera.targetTexture = null;
 		RenderTexture.active = null;
 		Destroy(rt);
 
 		byte[] bytes = screenShot.EncodeToPNG();
+		Destroy(screenShot);
 		string filename = ScreenShotName(screenSize, screenSize);
 		System.IO.File.WriteAllBytes(filename, bytes);
 		Debug.Log(string.Format("Took screenshot to: {0}", filename));
 
-		string shortFilename = ScreenShotShortName(screenSize, screenSize);
+		string shortFilename = filename.Substring(Application.persistentDataPath.Length);
 		_screenItems.ScreenshotPaths.Add(shortFilename);
 
 		if (_screenItems.ScreenshotPaths.Count > MaxScreenshotNumber)
@@ -921,8 +934,8 @@ public class UIManager : MonoBehaviour
 			if (!string.IsNullOrEmpty(Application.persistentDataPath + _screenItems.ScreenshotPaths[0]) && System.IO.File.Exists(Application.persistentDataPath + _screenItems.ScreenshotPaths[0]))
 			{
 				System.IO.File.Delete(Application.persistentDataPath + _screenItems.ScreenshotPaths[0]);
-            	_screenItems.ScreenshotPaths.RemoveAt(0);
 			}
+			_screenItems.ScreenshotPaths.RemoveAt(0);
 		}
 
 		PlayerPrefs.SetString("screenshotPaths", JsonUtility.ToJson(_screenItems));

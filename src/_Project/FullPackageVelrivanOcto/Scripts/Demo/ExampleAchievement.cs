@@ -12,6 +12,6 @@ public class ExampleAchievement : Achievement
     {
         // NOT MANDATORY
         // ADDS A CUSTOM EFFECT ON ACHIEVEMENT VALIDATION
-        InventoryManager.instance.UnlockSkin(unlockableSkinId);
+        if (InventoryManager.instance != null) InventoryManager.instance.UnlockSkin(unlockableSkinId);
     }
 }

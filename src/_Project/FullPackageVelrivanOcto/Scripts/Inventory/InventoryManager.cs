@@ -41,8 +41,8 @@ public class InventoryManager : MonoBehaviour
 
         set
         {
-            CheckUnlock();
             isOnMenu = value;
+            if (isOnMenu) CheckUnlock();
         }
     }
     bool isOnMenu = true;

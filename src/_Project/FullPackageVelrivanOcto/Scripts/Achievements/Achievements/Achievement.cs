@@ -84,7 +84,7 @@ public class Achievement : MonoBehaviour
 
 	public virtual string GetDescription ()
 	{
-		string result = description.Replace("{X}", objective.ToString("# ###"));
+		string result = description.Replace("{X}", objective.ToString("# ##0").Trim());
 		return result;
 	}
 
