@@ -158,6 +158,15 @@ public class GameTests
 		zone.CutZone(home);
 		zone.GenerateZoneMesh(new Vector2[0], Circle(home.Offset + new Vector2(4, 0), 2).ToArray());
 		Assert.Equal(40, zone.GetPoints().Count);
+
+		// A four-armed zone cuts a disc in four: the piece kept is the one at the exit, not joined to one across it
+		var star = Enumerable.Range(0, 12).Select(i => new Vector2(0.5f, 0) + (2.5f + 2 * Mathf.Sin(4 * i * Mathf.PI / 6)) * new Vector2(Mathf.Cos(i * Mathf.PI / 6), Mathf.Sin(i * Mathf.PI / 6)));
+		bot.PlayerZone.GenerateZoneMesh(star.ToArray());
+		List<Vector2> disc = Circle(Vector2.zero, 3);
+		zone.GenerateZoneMesh(disc.ToArray());
+		zone.SetPlayerExitPosition(disc[12]);
+		zone.CutZone(bot.PlayerZone);
+		Assert.DoesNotContain(zone.GetPoints(), point => Vector2.Distance(point, disc[12]) > 5);
 	}
 
 	[Fact]
