@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 13, 14, 15, 16 and 22: the A/B features (maps, pokedex, levels, feedback texts, speed/zoom/frame rate).
+// The A/B features (maps, pokedex, levels, feedback texts, speed/zoom/frame rate).
 public class FeatureTests
 {
 	// From a fresh start with the default seed: out of the zone and back, capturing land

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 9: name, play and capture, bots, kills, revive, game over, victory, crown
+// Name, play and capture, bots, kills, revive, game over, victory, crown
 public class GameTests
 {
 	// Out, round and across its own trail

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.PostProcessing;
 using Xunit;
 
-// Jobs 17 (settings), 18 (no ads) and 19 (test mode), and the rules they rest on.
+// Settings, no ads and the test mode, and the rules they rest on.
 public class SettingsTests
 {
 	const string CheatCode = "V00d00Debug2018";

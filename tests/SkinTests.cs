@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10, 11, 12, 20 and 21: skins, achievements, coins, the asset demo and skin help.
+// Skins, achievements, coins, the asset demo and skin help.
 public class SkinTests
 {
 	// After GameManager.Play: the human leaves its zone, turns back and crosses its own trail.
