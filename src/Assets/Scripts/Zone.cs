@@ -361,7 +361,7 @@ public class Zone : MonoBehaviour
     {
 		SetIndexExit(position);
         if (zonePoints.Count > 0) {
-            _playerExitPosition = (Vector3)zonePoints[_indexExit];
+            _playerExitPosition = zonePoints[_indexExit];
         } else {
             Debug.LogError("SetPlayerExitPosition : zonePoints is empty");
         }
@@ -890,7 +890,7 @@ public class Zone : MonoBehaviour
     public UnityEngine.GameObject CreateDots(Color color, int nameIndex, Vector2 position, int index)
     {
         GameObject trail = Instantiate (Dot); 
-        trail.transform.position = (Vector3)position; 
+        trail.transform.position = position; 
         trail.name = "Dot_" + nameIndex + " - " + index;
         trail.GetComponent<SpriteRenderer> ().color = color;
         trail.GetComponent<SpriteRenderer> ().sortingOrder = nameIndex;

@@ -10,7 +10,7 @@ public class UseSkin : MonoBehaviour
 	public void Apply ()
     {
         _player = GetComponent<Player>();
-        var go = (GameObject) null;
+        GameObject go = null;
         
         if (_player.OwnerID == 1)
         {
